@@ -40,7 +40,7 @@ public class CharController : MonoBehaviour
 
 	private CharStat m_charStat;
 
-	private bool m_puch;
+	private bool m_punch;
 
 	private bool m_grappleThrow;
 
@@ -120,11 +120,11 @@ public class CharController : MonoBehaviour
 
         }
 
-		if (!m_puch)
+		if (!m_punch)
 
 		{
 
-			m_puch = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown(m_fire1);
+			m_punch = UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown(m_fire1);
 
 		}
 
@@ -191,11 +191,11 @@ public class CharController : MonoBehaviour
 
 
 
-		m_playerMove.Move(m_Move, crouch, m_Jump, m_puch, m_grappleThrow);
+		m_playerMove.Move(m_Move, crouch, m_Jump, m_punch, m_grappleThrow);
 
 		m_Jump = false;
 
-		m_puch = false;
+		m_punch = false;
 
 		m_grappleThrow = false;
 

@@ -114,13 +114,13 @@ public class CharStat : MonoBehaviour
 
 
 
-		private void TryHit(Vector3 position, float radiuse, float damage, AudioClip damageSound, CharStat myCharStat)
+		private void TryHit(Vector3 position, float radius, float damage, AudioClip damageSound, CharStat myCharStat)
 
 		{
 
 			hitColliders = null;
 
-			hitColliders = Physics.OverlapSphere(position, radiuse);
+			hitColliders = Physics.OverlapSphere(position, radius);
 
 
 
@@ -196,7 +196,7 @@ public class CharStat : MonoBehaviour
 
 	private Animator m_anim;
 
-	private bool zeroAtamina;
+	private bool zeroStamina;
 
 	private float timeOnGround = 0;
 
@@ -341,17 +341,17 @@ public class CharStat : MonoBehaviour
 
 			
 
-			zeroAtamina = true;
+			zeroStamina = true;
 
 		}
 
 
 
-		if(zeroAtamina && staminaCurrent >= staminaMaxForStandUp)
+		if(zeroStamina && staminaCurrent >= staminaMaxForStandUp)
 
 		{
 
-			zeroAtamina = false;
+			zeroStamina = false;
 
 		}
 
@@ -361,7 +361,7 @@ public class CharStat : MonoBehaviour
 
 		{
 
-			if(zeroAtamina)
+			if(zeroStamina)
 
 			{
 
@@ -395,7 +395,7 @@ public class CharStat : MonoBehaviour
 
 		{
 
-			zeroAtamina = true;
+			zeroStamina = true;
 
 
 

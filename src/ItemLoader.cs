@@ -8,7 +8,7 @@ public class ItemLoader : MonoBehaviour
 	public GameObject[] items;
 	public int currentItem;
 
-	public GameObject GetCurretnItem()
+	public GameObject GetCurrentItem()
 	{
 		return items[currentItem];
 	}

@@ -35,7 +35,7 @@ public class MainPlayer : MonoBehaviour
 
 	{
 
-		return m_ItemLoader.GetCurretnItem();
+		return m_ItemLoader.GetCurrentItem();
 
 	}
 
