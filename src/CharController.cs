@@ -72,13 +72,9 @@ public class CharController : MonoBehaviour
 
 
 
-			Transform spine = GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Hips);
-
-
-
 			// Tells the camera rig to follow the hips, which keep moving while the character is a
 			// ragdoll.
-			m_Cam.gameObject.SendMessageUpwards("SetTarget", spine);
+			m_Cam.gameObject.SendMessageUpwards("SetTarget", GetComponent<Animator>().GetBoneTransform(HumanBodyBones.Hips));
 
         }
 

@@ -432,9 +432,9 @@ public class CharStat : MonoBehaviour
 				// Recovery grows with current stamina and is not scaled by deltaTime, so it
 				// depends on frame rate. Example: stamina 5 with koefRecovery 2 adds 0.1 every
 				// frame, on top of 0.4 per second.
-				float modificateKoef = (staminaCurrent / 100) * koefRecovery;
+				float recoveryBonus = (staminaCurrent / 100) * koefRecovery;
 
-				staminaCurrent += modificateKoef + recoveryStaminaPerSecondRagDoll * Time.deltaTime;
+				staminaCurrent += recoveryBonus + recoveryStaminaPerSecondRagDoll * Time.deltaTime;
 
 			}
 
@@ -634,21 +634,21 @@ public class CharStat : MonoBehaviour
 
 
 
-			Transform spine = m_anim.GetBoneTransform(HumanBodyBones.Hips);
+			Transform hips = m_anim.GetBoneTransform(HumanBodyBones.Hips);
 
 
 
-			Vector3 modificatePosition = spine.position;
+			Vector3 hipsPosition = hips.position;
 
 
 
-			transform.position = modificatePosition;
+			transform.position = hipsPosition;
 
-			mainRB.position = modificatePosition;
+			mainRB.position = hipsPosition;
 
-			spine.position = modificatePosition;
+			hips.position = hipsPosition;
 
-			spine.GetComponent<Rigidbody>().position = modificatePosition;
+			hips.GetComponent<Rigidbody>().position = hipsPosition;
 
 		}
 
