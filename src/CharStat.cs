@@ -118,8 +118,6 @@ public class CharStat : MonoBehaviour
 
 		{
 
-			hitColliders = null;
-
 			hitColliders = Physics.OverlapSphere(position, radius);
 
 
@@ -143,8 +141,7 @@ public class CharStat : MonoBehaviour
 
 					{
 
-						// This uses the field damageCurrent and not the damage argument.
-						inputDamage.DamageTranslate(damageCurrent);
+						inputDamage.DamageTranslate(damage);
 
 
 
