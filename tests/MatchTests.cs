@@ -37,7 +37,7 @@ public class MatchTests
 		}
 		match.gameController.StartGame();
 		Assert.Equal(GameController.STAGE.GAME, match.gameController.gameStage);
-		Assert.All(characters, character => Assert.True(character.staminaCurrent == character.staminaMax && character.GetComponent<Animator>().enabled));
+		Assert.All(characters, character => Assert.True(character.staminaCurrent == 10 && character.GetComponent<Animator>().enabled));
 	}
 
 	[Fact]
