@@ -291,6 +291,16 @@ public class CharStat : MonoBehaviour
 
 		m_GameController.OnStartGame.AddListener(OnStartGame);
 
+		// The bar given back in OnDisable may serve another character by now, so a re-enabled
+		// character takes one again; before Start it has none, and Start takes it.
+		if(m_charUI)
+
+		{
+
+			m_charUI = PoolCharUI.instance.GetCharUI(transform);
+
+		}
+
 	}
 
 
@@ -426,12 +436,11 @@ public class CharStat : MonoBehaviour
 
 			{
 
-				// Recovery grows with current stamina and is not scaled by deltaTime, so it
-				// depends on frame rate. Example: stamina 5 with koefRecovery 2 adds 0.1 every
-				// frame, on top of 0.4 per second.
+				// Recovery grows with current stamina. Example: stamina 5 with koefRecovery 2 adds
+				// 0.1 per second, on top of 0.4 per second.
 				float recoveryBonus = (staminaCurrent / 100) * koefRecovery;
 
-				staminaCurrent += recoveryBonus + recoveryStaminaPerSecondRagDoll * Time.deltaTime;
+				staminaCurrent += (recoveryBonus + recoveryStaminaPerSecondRagDoll) * Time.deltaTime;
 
 			}
 

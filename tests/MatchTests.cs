@@ -128,12 +128,15 @@ public class MatchTests
 		Assert.False(match.opponent.GetComponent<Animator>().enabled);
 		Assert.False(opponent.ragdollRB[1].isKinematic);
 		float before = 0;
-		for (int frame = 0; frame < 200 && opponent.isRagDoll; frame++)
+		int frame = 0;
+		for (; frame < 400 && opponent.isRagDoll; frame++)
 		{
 			before = opponent.staminaCurrent;
 			match.Frame("");
 		}
 		Assert.InRange(before, opponent.staminaMaxForStandUp, opponent.staminaMaxForStandUp + 0.1f);
+		// From 0 to 2 at 0.4 a second plus 2% of stamina a second: about 4.8 s at any frame rate.
+		Assert.InRange(frame * Time.deltaTime, 4.5f, 5f);
 		Assert.True(opponent.accesMoving);
 		Assert.True(opponent.ragdollRB[1].isKinematic);
 		Assert.Equal(opponent.staminaCurrent / opponent.staminaMax, Match.Bar(match.opponent).fillAmount, 2);
